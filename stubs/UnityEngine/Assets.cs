@@ -47,6 +47,10 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
         {
+            if (oneShot == null)
+            {
+                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
+            }
         }
     }
 

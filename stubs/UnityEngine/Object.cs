@@ -55,6 +55,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
 
+        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Component =>
+            Engine.LiveObjects<T>().FirstOrDefault(c => includeInactive || c.gameObject.activeInHierarchy);
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
