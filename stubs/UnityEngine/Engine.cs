@@ -92,6 +92,7 @@ namespace UnityEngine
                     DestroyNow(root);
                 }
                 scenes[scene]();
+                DestroyDue();
             }
             foreach (MonoBehaviour b in LiveBehaviours().Where(b => !b.started))
             {
@@ -116,6 +117,11 @@ namespace UnityEngine
                 }
             }
             LateTick?.Invoke(Time.deltaTime);
+            DestroyDue();
+        }
+
+        private static void DestroyDue()
+        {
             for (int i = 0; i < destroys.Count; i++)
             {
                 if (destroys[i].due <= time + 1e-6)

@@ -9,7 +9,7 @@
 // type, or are added. Values are read by the field's type: numbers, true/false (or 1/0), enum
 // names, #RRGGBBAA, vectors "x,y[,z]", lists split by ',' (by '|' for records, whose own fields
 // are split by '/'), and references: a path from the layout's root for objects and components
-// ('~' the line's own object, '^' its parent, '/' the root), a Resources path for assets. A
+// ('~' the line's own object, '~/a' a path from it, '^' its parent, '/' the root), a Resources path for assets. A
 // UnityEvent field takes a persistent call "Type.Method" or "Type.Method(arg)": Type is a
 // component on the object or its ancestors, arg is read by the method's parameter type, and with
 // no arg a parameter of the event's own type takes the event's value.
@@ -216,7 +216,7 @@ namespace UnityEngine
                     return Resources.Load(value, type);
                 }
                 GameObject go = value == "~" ? self : value == "^" ? self.transform.parent.gameObject : value == "/" ? root
-                    : root.transform.Find(value)?.gameObject;
+                    : value.StartsWith("~/") ? self.transform.Find(value.Substring(2))?.gameObject : root.transform.Find(value)?.gameObject;
                 if (go == null)
                 {
                     throw new FormatException("No object at " + value + " in " + root.name);
