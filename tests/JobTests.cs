@@ -239,6 +239,8 @@ public class JobTests : Play
         Assert.False(Shown(main + "BtnGroup") || Cursor.visible);
         Do("click " + main + "Screen", "click " + main + "BtnGroup/Close", "wait 2");
         Assert.True(Shown("GameRoot/Canvas/GalleryViewUI(Clone)") && Shown(Menu) && !Shown(main));
+        Do("click GameRoot/Canvas/GalleryViewUI(Clone)/Close", "wait 1");
+        Assert.False(Shown("GameRoot/Canvas/GalleryViewUI(Clone)"));
     }
 
     [Fact]

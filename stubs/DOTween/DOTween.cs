@@ -131,6 +131,7 @@ namespace DG.Tweening
 
         private static void Update(float dt)
         {
+            // A negative delta is the engine's reset.
             if (dt < 0)
             {
                 tweens.Clear();

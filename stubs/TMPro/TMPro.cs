@@ -71,7 +71,7 @@ namespace TMPro
             }
         }
 
-        /// <summary>Opens the list: one copy of the Template's item a option, the current one on.</summary>
+        /// <summary>Opens the list: one copy of the Template's item per option, the current one on.</summary>
         public void OnPointerClick(PointerEventData eventData)
         {
             if (list != null)

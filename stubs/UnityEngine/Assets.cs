@@ -76,7 +76,7 @@ namespace UnityEngine
             {
                 if (!cache.TryGetValue(file, out Object asset) || asset == null)
                 {
-                    asset = AssetFile.Read(file, File.ReadAllBytes(file), systemTypeInstance);
+                    asset = AssetFile.Read(file, File.ReadAllBytes(file));
                     if (asset != null && !(asset is Sprite))
                     {
                         cache[file] = asset;
@@ -114,7 +114,7 @@ namespace UnityEngine
     /// <summary>Turns a file's bytes into an asset by its extension.</summary>
     internal static class AssetFile
     {
-        internal static Object Read(string fileName, byte[] bytes, Type want)
+        internal static Object Read(string fileName, byte[] bytes)
         {
             string name = Path.GetFileNameWithoutExtension(fileName);
             Object asset;
@@ -191,7 +191,7 @@ namespace UnityEngine
             }
             if (!loaded.TryGetValue(key, out Object asset))
             {
-                loaded[key] = asset = AssetFile.Read(key, entries[key], type);
+                loaded[key] = asset = AssetFile.Read(key, entries[key]);
             }
             return AssetFile.As(asset, type);
         }
