@@ -339,7 +339,7 @@ namespace UnityEngine
                 {
                     Call(b, "OnDestroy");
                 }
-                go.transform.Attach(null);
+                go.transform.parent?.children.Remove(go.transform);
                 Roots.Remove(go);
                 foreach (Component c in all)
                 {
