@@ -153,28 +153,8 @@ namespace UnityEngine
             pendingScene = index;
         }
 
-        private static List<MonoBehaviour> LiveBehaviours()
-        {
-            var list = new List<MonoBehaviour>();
-            foreach (GameObject root in Roots.ToArray())
-            {
-                Gather(root, list);
-            }
-            return list;
-        }
-
-        private static void Gather(GameObject go, List<MonoBehaviour> list)
-        {
-            if (!go.activeInHierarchy)
-            {
-                return;
-            }
-            list.AddRange(go.components.OfType<MonoBehaviour>());
-            foreach (Transform child in go.transform.children.ToArray())
-            {
-                Gather(child.gameObject, list);
-            }
-        }
+        private static MonoBehaviour[] LiveBehaviours() =>
+            Roots.ToArray().SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>()).ToArray();
 
         internal static void Refresh(GameObject go, bool deep = true)
         {
