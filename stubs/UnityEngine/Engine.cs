@@ -433,7 +433,8 @@ namespace UnityEngine
         /// </summary>
         public static bool Pointer(GameObject target, PointerKind kind)
         {
-            if (target == null || !target.activeInHierarchy || !LiveObjects<EventSystem>().Any(e => e.IsActive()))
+            EventSystem system = LiveObjects<EventSystem>().FirstOrDefault(e => e.IsActive());
+            if (target == null || !target.activeInHierarchy || system == null)
             {
                 return false;
             }
@@ -441,7 +442,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            var data = new PointerEventData(LiveObjects<EventSystem>().First(e => e.IsActive()));
+            var data = new PointerEventData(system);
             for (Transform t = target.transform; t != null; t = t.parent)
             {
                 var handlers = kind == PointerKind.Enter ? t.gameObject.components.OfType<IPointerEnterHandler>().Cast<object>()
