@@ -140,12 +140,12 @@ public class JobTests : Play
     [Fact]
     public void AutoCompleteClearsAReplayedEpisodeWithoutRaisingTheHighestLevel()
     {
-        Boot(2);
-        Enter(1, 1);
+        Boot(9);
+        Enter(3, 2);
         Do("click " + Level + "AutoComplete", "wait 1");
-        Assert.All(Engine.RootObjects.Single(r => r.name == "LevelRoot").GetComponentsInChildren<Block>(), b => Assert.True(b.transform.localPosition == b.CorrectPos));
+        Assert.All(Engine.RootObjects.Single(r => r.name == "LevelRoot").GetComponentsInChildren<Block>(), b => Assert.Equal(b.CorrectPos, b.transform.localPosition));
         Do("wait 4");
-        Assert.Equal(2, Data.HighestLevel);
+        Assert.Equal(9, Data.HighestLevel);
         Assert.True(Shown(Level + "Finish(Clone)/Panel"));
     }
 

@@ -126,7 +126,7 @@ namespace DG.Tweening
 
         static DOTween()
         {
-            Engine.LateTick += Update;
+            Engine.AfterUpdate += Update;
         }
 
         private static void Update(float dt)

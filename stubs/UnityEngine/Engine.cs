@@ -49,8 +49,8 @@ namespace UnityEngine
         private static int pendingScene = -1;
         internal static double time;
 
-        /// <summary>Runs after the coroutines each frame, with the frame's delta time (tweens).</summary>
-        internal static event Action<float> LateTick;
+        /// <summary>Runs after the Updates and before the coroutines each frame, with the frame's delta time (tweens).</summary>
+        internal static event Action<float> AfterUpdate;
 
         public static bool QuitRequested { get; internal set; }
         public static IReadOnlyList<GameObject> RootObjects => Roots.ToList();
@@ -73,7 +73,7 @@ namespace UnityEngine
             nextDown.Clear();
             nextUp.Clear();
             QuitRequested = false;
-            LateTick?.Invoke(-1f);
+            AfterUpdate?.Invoke(-1f);
         }
 
         public static void Frame()
@@ -109,6 +109,7 @@ namespace UnityEngine
                     Call(b, "Update");
                 }
             }
+            AfterUpdate?.Invoke(Time.deltaTime);
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.resumeAt <= time + 1e-6 && coroutines.Contains(c))
@@ -116,7 +117,6 @@ namespace UnityEngine
                     Step(c);
                 }
             }
-            LateTick?.Invoke(Time.deltaTime);
             DestroyDue();
         }
 
