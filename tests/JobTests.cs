@@ -38,6 +38,8 @@ public class JobTests : Play
         Do("enter " + Menu + "Start/ClickRange", "wait 0.5");
         Assert.Equal(1f, Get<RawImage>(Menu + "Start/Image").color.a, 2);
         Assert.Equal(-40f, GameObject.Find(Menu + "Start/Image").transform.localPosition.x, 1);
+        Do("exit " + Menu + "Start/ClickRange", "wait 0.5");
+        Assert.Equal(1f, Get<RawImage>(Menu + "Start/Image").color.a, 2);
         Do("enter " + Menu + "Exit/ClickRange", "wait 0.5");
         Assert.Equal(0.4f, Get<RawImage>(Menu + "Start/Image").color.a, 2);
         Assert.Equal(0x22 / 255f, Get<RawImage>(Menu + "Gallery/Image").color.a, 2);
