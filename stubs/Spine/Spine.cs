@@ -22,15 +22,8 @@ namespace Spine
         public float Duration { get; internal set; }
     }
 
-    public class EventData
-    {
-        public string Name { get; internal set; }
-    }
-
     public class Event
     {
-        public EventData Data { get; internal set; }
-        public float Time { get; internal set; }
     }
 
     public class TrackEntry
@@ -90,7 +83,7 @@ namespace Spine
                     float at = cycle * d + t;
                     if (at > from && at <= to)
                     {
-                        Event?.Invoke(current, new Event { Data = new EventData { Name = "event" }, Time = t });
+                        Event?.Invoke(current, new Event());
                     }
                 }
             }

@@ -6,11 +6,6 @@ using UnityEngine;
 
 namespace Steamworks
 {
-    public enum EActivateGameOverlayToWebPageMode
-    {
-        k_EActivateGameOverlayToWebPageMode_Default
-    }
-
     public static class SteamAPI
     {
         internal static bool initialized;
@@ -49,16 +44,12 @@ namespace Steamworks
 
     public static class SteamFriends
     {
-        public static void ActivateGameOverlayToWebPage(string pchURL,
-            EActivateGameOverlayToWebPageMode eMode = EActivateGameOverlayToWebPageMode.k_EActivateGameOverlayToWebPageMode_Default) =>
-            Debug.Log("Steam overlay: " + pchURL);
+        public static void ActivateGameOverlayToWebPage(string pchURL) => Debug.Log("Steam overlay: " + pchURL);
     }
 }
 
 public class SteamManager : MonoBehaviour
 {
-    public static bool Initialized => Steamworks.SteamAPI.initialized;
-
     private void Awake() => Steamworks.SteamAPI.Init();
 
     private void OnDestroy() => Steamworks.SteamAPI.Shutdown();

@@ -475,7 +475,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-        public static float time => (float)Engine.time;
     }
 
     public enum KeyCode
