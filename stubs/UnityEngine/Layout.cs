@@ -2,17 +2,16 @@
 // stand in for Unity's serialized files.
 //
 // A layout is one object a line:
-//   Name [!] [@x,y[,z]] [*x,y[,z]] [<Nested/Layout>] [: Component{field=value; ...} Component ...]
+//   Name [!] [@x,y[,z]] [<Nested/Layout>] [: Component{field=value; ...} Component ...]
 // A line indented deeper than the one above is a child of it. '!' starts the object inactive,
-// '@' sets its localPosition and '*' its localScale. '<path>' copies Resources/Prefabs/path as
+// '@' sets its localPosition. '<path>' copies Resources/Prefabs/path as
 // this object; components named on the line then set the fields of the copy's component of that
 // type, or are added. Values are read by the field's type: numbers, true/false (or 1/0), enum
 // names, #RRGGBBAA, vectors "x,y[,z]", lists split by ',' (by '|' for records, whose own fields
 // are split by '/'), and references: a path from the layout's root for objects and components
-// ('~' the line's own object, '~/a' a path from it, '^' its parent, '/' the root), a Resources path for assets. A
-// UnityEvent field takes a persistent call "Type.Method" or "Type.Method(arg)": Type is a
-// component on the object or its ancestors, arg is read by the method's parameter type, and with
-// no arg a parameter of the event's own type takes the event's value.
+// ('~' the line's own object, '~/a' a path from it, '^' its parent), a Resources path for assets.
+// A UnityEvent field takes a persistent call "Type.Method" or "Type.Method(arg)": Type is a
+// component on the object or its ancestors, and arg is read by the method's parameter type.
 // An .asset file is one entry "Type{field=value; ...}".
 using System;
 using System.Collections;
@@ -64,7 +63,6 @@ namespace UnityEngine
                 {
                     if (h == "!") go.active = false;
                     else if (h.StartsWith("@")) go.transform.localPosition = (Vector3)Parse(h.Substring(1), typeof(Vector3), null, null);
-                    else if (h.StartsWith("*")) go.transform.localScale = (Vector3)Parse(h.Substring(1), typeof(Vector3), null, null);
                 }
                 while (stack.Count > 0 && stack[stack.Count - 1].indent >= indent)
                 {
@@ -135,25 +133,20 @@ namespace UnityEngine
             int eq = assignment.IndexOf('=');
             string key = assignment.Substring(0, eq).Trim(), value = assignment.Substring(eq + 1).Trim();
             FieldInfo field = null;
-            PropertyInfo property = null;
-            for (Type t = target.GetType(); t != null && field == null && property == null; t = t.BaseType)
+            for (Type t = target.GetType(); t != null && field == null; t = t.BaseType)
             {
                 field = t.GetField(key, Members | BindingFlags.DeclaredOnly);
-                property = field == null ? t.GetProperty(key, Members | BindingFlags.DeclaredOnly) : null;
             }
-            Type type = field?.FieldType ?? property?.PropertyType ?? throw new FormatException(target.GetType().Name + " has no field " + key);
+            Type type = field?.FieldType ?? throw new FormatException(target.GetType().Name + " has no field " + key);
             if (typeof(UnityEventBase).IsAssignableFrom(type))
             {
-                var ev = (UnityEventBase)(field != null ? field.GetValue(target) : property.GetValue(target));
-                ev.AddPersistentCall(Call(ev, value, root, self));
+                ((UnityEventBase)field.GetValue(target)).AddPersistentCall(Call(value, root, self));
                 return;
             }
-            object parsed = Parse(value, type, root, self);
-            if (field != null) field.SetValue(target, parsed);
-            else property.SetValue(target, parsed);
+            field.SetValue(target, Parse(value, type, root, self));
         }
 
-        private static PersistentCall Call(UnityEventBase ev, string spec, GameObject root, GameObject self)
+        private static PersistentCall Call(string spec, GameObject root, GameObject self)
         {
             Match m = callSpec.Match(spec);
             Type type = FindType(m.Groups[1].Value);
@@ -171,19 +164,9 @@ namespace UnityEngine
                 throw new FormatException("No target for " + spec + " on " + self.name);
             }
             var call = new PersistentCall { target = target, method = method };
-            ParameterInfo[] parameters = method.GetParameters();
             if (hasArg)
             {
-                call.argument = Parse(m.Groups[3].Value, parameters[0].ParameterType, root, self);
-            }
-            else if (parameters.Length == 1)
-            {
-                Type eventArg = ev.GetType();
-                while (eventArg != null && !(eventArg.IsGenericType && eventArg.GetGenericTypeDefinition() == typeof(UnityEvent<>)))
-                {
-                    eventArg = eventArg.BaseType;
-                }
-                call.dynamic = eventArg != null && parameters[0].ParameterType.IsAssignableFrom(eventArg.GetGenericArguments()[0]);
+                call.argument = Parse(m.Groups[3].Value, method.GetParameters()[0].ParameterType, root, self);
             }
             return call;
         }
@@ -215,7 +198,7 @@ namespace UnityEngine
                 {
                     return Resources.Load(value, type);
                 }
-                GameObject go = value == "~" ? self : value == "^" ? self.transform.parent.gameObject : value == "/" ? root
+                GameObject go = value == "~" ? self : value == "^" ? self.transform.parent.gameObject
                     : value.StartsWith("~/") ? self.transform.Find(value.Substring(2))?.gameObject : root.transform.Find(value)?.gameObject;
                 if (go == null)
                 {

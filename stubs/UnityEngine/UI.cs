@@ -19,13 +19,12 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
-    /// <summary>A call a layout stores: a component, a method, and one fixed argument or the event's own.</summary>
+    /// <summary>A call a layout stores: a component, a method, and one fixed argument.</summary>
     public class PersistentCall
     {
         public Object target;
         public MethodInfo method;
         public object argument;
-        public bool dynamic;
     }
 
     public abstract class UnityEventBase
@@ -42,8 +41,7 @@ namespace UnityEngine.Events
             {
                 target = (Object)Engine.CopyValue(p.target, map),
                 method = p.method,
-                argument = Engine.CopyValue(p.argument, map),
-                dynamic = p.dynamic
+                argument = Engine.CopyValue(p.argument, map)
             }).ToList();
             return copy;
         }
@@ -57,7 +55,7 @@ namespace UnityEngine.Events
                     continue;
                 }
                 object[] args = call.method.GetParameters().Length == 0 ? null
-                    : new[] { call.dynamic ? eventArgument : call.argument ?? Type.Missing };
+                    : new[] { call.argument ?? Type.Missing };
                 try
                 {
                     call.method.Invoke(call.target, args);
