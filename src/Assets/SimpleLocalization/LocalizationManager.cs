@@ -25,7 +25,7 @@ namespace Assets.SimpleLocalization
 			}
 		}
 
-		public static string Localize(string localizationKey)
+		public static string Localize (string localizationKey)
 		{
 			if (Dictionary.Count == 0)
 			{
@@ -38,7 +38,7 @@ namespace Assets.SimpleLocalization
 			return Dictionary[Language][localizationKey];
 		}
 
-		private static void Read()
+		private static void Read ()
 		{
 			string[] lines = Resources.Load<TextAsset>("Localization/Localization").text.Replace("\r", "").Split('\n');
 			string[] languages = lines[0].Split(',');
