@@ -29,7 +29,7 @@ public class DialogueUI : Singleton<DialogueUI>
     {
         // Waits 3.5 s before opening.
         yield return new WaitForSeconds(3.5f);
-        Data.EventSystem.enabled = true;
+        Data.EventSystem.enabled = false;
         localizedDialogue.LocalizationKey = "Story_End_" + Data.CurrentRootLevel;
         // The localized string for "Story_End_<root level>" is split on '|' into pages.
         str = LocalizationManager.Localize(localizedDialogue.LocalizationKey).Split('|');
