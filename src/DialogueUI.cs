@@ -46,9 +46,9 @@ public class DialogueUI : Singleton<DialogueUI>
 
     public void DoTextAnim()
     {
-        // Skips one empty page, e.g. from a doubled '|'; two empty pages in a row would still show
-        // one blank page.
-        if (str[index].Length == 0)
+        // Skips one empty page, e.g. from a doubled '|', unless it is the last; two empty pages in a
+        // row would still show one blank page.
+        if (str[index].Length == 0 && index + 1 < str.Length)
         {
             index++;
         }
