@@ -32,7 +32,7 @@ public class Config : Singleton<Config>
         INIParser ini = new INIParser();
         ini.Open(Data.ConfigPath);
         // When the key is missing, the default of true leaves the extra content switched on.
-        Data.DLCSwtich = ini.ReadValue(SectionName, key, true);
+        Data.DLCSwitch = ini.ReadValue(SectionName, key, true);
         ini.Close();
     }
 

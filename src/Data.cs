@@ -21,7 +21,7 @@ public static class Data
     public static volatile bool DLCStatusChange;
 
     // From the INI.
-    public static bool DLCSwtich = true;
+    public static bool DLCSwitch = true;
     public static bool FullScreen = true;
     public static bool GalleryBtnStatus = true;
     public static string CurrentResolution = "1920×1080";

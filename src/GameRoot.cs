@@ -43,7 +43,7 @@ public class GameRoot : MonoBehaviour
         Data.EventSystem = transform.Find("EventSystem").GetComponent<EventSystem>();
         Data.PatchSize = Resources.Load<GameData>("ScriptableObjects/GameData").patchSize;
         // Config must load before the asset bundle and DLC state, because LevelRoot later combines
-        // Data.DLCStatus with Data.DLCSwtich read from the INI.
+        // Data.DLCStatus with Data.DLCSwitch read from the INI.
         Config.InitConfig();
         AssetBundleMgr.GetBundle();
         StartCoroutine(AssetBundleMgr.UpdateDLCState());

@@ -170,7 +170,7 @@ public class LevelDetailUI : Singleton<LevelDetailUI>
     {
         // Suffix _2 only when the HD pack is present and switched on. When present but off, the _1
         // name still loads from the bundle, not from Resources.
-        var filePrefix = Data.DLCStatus && Data.DLCSwtich ? fileName + "_2" : fileName + "_1";
+        var filePrefix = Data.DLCStatus && Data.DLCSwitch ? fileName + "_2" : fileName + "_1";
         if (Data.DLCStatus)
             return Data.Bundle.LoadAsset<Texture>(filePrefix + suffix);
         return (Texture) Resources.Load("Textures/RoleTexture/" + folder + "/" + filePrefix);

@@ -26,7 +26,7 @@ public class LevelRoot : Singleton<LevelRoot>
         string resName = "Spine_Idle_" + Data.CurrentRootLevel + "_SkeletonData";
         // The bundle is used only when the content is present and the INI switch allows it;
         // otherwise the built-in resource is loaded. The animation name follows the same rule.
-        if (Data.DLCStatus && Data.DLCSwtich)
+        if (Data.DLCStatus && Data.DLCSwitch)
         {
             roleSpine.skeletonDataAsset = Data.Bundle.LoadAsset(resName) as SkeletonDataAsset;
         }
@@ -37,7 +37,7 @@ public class LevelRoot : Singleton<LevelRoot>
         
         roleSpine.Initialize(true);
         roleSpine.Skeleton.SetSlotsToSetupPose();
-        string animName = (Data.DLCStatus && Data.DLCSwtich) ? "Anim_2" : "Anim_1";
+        string animName = (Data.DLCStatus && Data.DLCSwitch) ? "Anim_2" : "Anim_1";
         roleSpine.AnimationState.SetAnimation(0, animName, true);
     }
 

@@ -31,7 +31,7 @@ public class MenuUI : Singleton<MenuUI>
     {
         // The theme skeleton and its loop (Anim_2 or Anim_1) follow the same HD check, so art and
         // animation stay paired.
-        if (Data.DLCStatus && Data.DLCSwtich)
+        if (Data.DLCStatus && Data.DLCSwitch)
             theme.skeletonDataAsset = Data.Bundle.LoadAsset("Theme_SkeletonData") as SkeletonDataAsset;
         else
             theme.skeletonDataAsset =
@@ -39,7 +39,7 @@ public class MenuUI : Singleton<MenuUI>
         // Re-initialising with overwrite rebuilds the skeleton after the data asset swaps.
         theme.Initialize(true);
         theme.Skeleton.SetSlotsToSetupPose();
-        var animName = Data.DLCStatus && Data.DLCSwtich ? "Anim_2" : "Anim_1";
+        var animName = Data.DLCStatus && Data.DLCSwitch ? "Anim_2" : "Anim_1";
         theme.AnimationState.SetAnimation(0, animName, true);
     }
 
@@ -106,7 +106,7 @@ public class MenuUI : Singleton<MenuUI>
         }
         else if (Data.DLCStatus)
         {
-            if (!Data.DLCSwtich)
+            if (!Data.DLCSwitch)
             {
                 Data.DLCWindow = Tools.InstPrefab("UIPanel/DLCWinow", Data.Canvas).transform;
                 Data.DLCWindow.GetComponent<DLCWindow>().InitSprite("DLC_OFF");

@@ -51,7 +51,7 @@ public class OptionsUI : Singleton<OptionsUI>
             fullScreenLabel.color = Tools.HexToColor("A48FBBFF");
         }
 
-        if (Data.DLCSwtich)
+        if (Data.DLCSwitch)
         {
             DLCOFFBtn.sprite = Resources.Load("UI/Options/Screen_1", typeof(Sprite)) as Sprite;
             DLCOFFLabel.color = Tools.HexToColor("A48FBBFF");
@@ -138,10 +138,10 @@ public class OptionsUI : Singleton<OptionsUI>
     /// </summary>
     public void SwitchDLCStatus(bool ison)
     {
-        if (Data.DLCSwtich == ison)
+        if (Data.DLCSwitch == ison)
             return;
-        Data.DLCSwtich = !Data.DLCSwtich;
-        Config.SetConfig("Options", "DLCStatus", Data.DLCSwtich ? "1" : "0");
+        Data.DLCSwitch = !Data.DLCSwitch;
+        Config.SetConfig("Options", "DLCStatus", Data.DLCSwitch ? "1" : "0");
         Data.DLCWindow = Tools.InstPrefab("UIPanel/DLCWinow", Data.Canvas).transform;
         Data.DLCWindow.GetComponent<DLCWindow>().InitSprite(ison ? "DLC_ON" : "DLC_OFF");
         // The menu is refreshed only when it exists and is active, so its theme and gallery button

@@ -52,8 +52,8 @@ public class Tools : Singleton<Tools>
     {
         // Suffix "_2" selects the bundle variant only when the DLC is both owned and switched on;
         // otherwise "_1" from Resources.
-        string path = Data.DLCStatus && Data.DLCSwtich ? fileName + "_2" : fileName + "_1";
-        if (Data.DLCStatus && Data.DLCSwtich)
+        string path = Data.DLCStatus && Data.DLCSwitch ? fileName + "_2" : fileName + "_1";
+        if (Data.DLCStatus && Data.DLCSwitch)
         {
             return Data.Bundle.LoadAsset<Texture>(path + suffix);
         }

@@ -24,7 +24,7 @@ public class JobTests : Play
         Assert.False(Shown("GameRoot/Canvas/ScreenFade(Clone)"));
         Assert.Equal("German", Data.CurrentLanguage);
         Assert.Contains("\"CurrentLanguage\":\"German\"", File.ReadAllText(Data.SaveDataPath));
-        Assert.True(Data.FullScreen && Data.DLCSwtich && Data.GalleryBtnStatus);
+        Assert.True(Data.FullScreen && Data.DLCSwitch && Data.GalleryBtnStatus);
         Assert.Equal((1, 1), (Data.HighestRootLevel, Data.HighestSubLevel));
         Assert.Same(AudioMgr.Inst.menu, AudioMgr.Inst.musicSource.clip);
         Assert.Equal("Anim_1", Get<SkeletonGraphic>("GameRoot/Canvas/MenuUI(Clone)/Theme").AnimationState.GetCurrent(0).Animation.Name);
@@ -81,7 +81,7 @@ public class JobTests : Play
         Boot();
         AddOn();
         Do("click " + Menu + "Options/ClickRange", "wait 0.5", "click " + Options + "HD/On", "click " + Options + "HD/Off");
-        Assert.False(Data.DLCSwtich);
+        Assert.False(Data.DLCSwitch);
         Assert.Contains("DLCStatus = 0", File.ReadAllText(Data.ConfigPath));
         Assert.Equal("DLC_OFF", Get<Image>("GameRoot/Canvas/DLCWinow(Clone)/Panel/Image").sprite.name);
         Assert.Equal("Anim_1", Get<SkeletonGraphic>("GameRoot/Canvas/MenuUI(Clone)/Theme").AnimationState.GetCurrent(0).Animation.Name);

@@ -45,7 +45,7 @@ public class RuleTests : Play
     public void ConfigFallsBackToDefaultsAndToTheDefaultResolution()
     {
         Config.InitConfig();
-        Assert.True(Data.DLCSwtich && Data.FullScreen && Data.GalleryBtnStatus);
+        Assert.True(Data.DLCSwitch && Data.FullScreen && Data.GalleryBtnStatus);
         Assert.Equal(("1920×1080", "https://store.steampowered.com/"), (Data.CurrentResolution, Data.MoreLink));
         Assert.False(File.Exists(Data.ConfigPath));
         File.WriteAllText(Data.ConfigPath, "[Options]\nResolution = 800×600\nFullScreen = 0\n");
