@@ -100,7 +100,7 @@ public class GalleryMainUI : Singleton<GalleryMainUI>
         GetUISprite(speedBtn.transform, speedBtnSprite);
         GetUISprite(playBtn.transform, playBtnSprite);
 
-        texture.texture = Tools.GetDLCAsste("CG_" + Data.GalleryIndex + "_" + texType, ".jpg");
+        texture.texture = Tools.GetDLCAsset("CG_" + Data.GalleryIndex + "_" + texType, ".jpg");
         // rubGroup element 0 is the normal-speed sound set, element 1 the fast one; GalleryIndex
         // is 1-based, hence -1.
         rubType = rubSequence[Data.GalleryIndex - 1].rubGroup[isAnimFast ? 1 : 0].ToString();

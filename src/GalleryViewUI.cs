@@ -38,18 +38,18 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
                 thumbnailGroup[i].transform.Find("Select_Mark").gameObject.SetActive(false);
             }
 
-            Texture thumbnailAim = Tools.GetDLCAsste("Thumbnail_" + (i + 1), "_2.jpg");
+            Texture thumbnailAim = Tools.GetDLCAsset("Thumbnail_" + (i + 1), "_2.jpg");
             thumbnailGroup[i].transform.Find("Thumbnail").GetComponent<RawImage>().texture = thumbnailAim;
         }
 
         if (texPrefab != null)
         {
             // Once a sliding preview exists, it receives the image instead of the base texGroup.
-            texPrefab.GetComponent<RawImage>().texture = Tools.GetDLCAsste("CG_" + Data.GalleryIndex, "_2.jpg");
+            texPrefab.GetComponent<RawImage>().texture = Tools.GetDLCAsset("CG_" + Data.GalleryIndex, "_2.jpg");
         }
         else
         {
-            texGroup.texture = Tools.GetDLCAsste("CG_" + Data.GalleryIndex, "_2.jpg");
+            texGroup.texture = Tools.GetDLCAsset("CG_" + Data.GalleryIndex, "_2.jpg");
         }
     }
 

@@ -43,7 +43,7 @@ public class Tools : Singleton<Tools>
     ///<summary>
     /// 获取资源包内图片。
     ///</summary> 
-    public static Texture GetDLCAsste(string fileName, string suffix)
+    public static Texture GetDLCAsset(string fileName, string suffix)
     {
         return Data.Bundle.LoadAsset<Texture>(fileName + suffix);
     }
