@@ -10,7 +10,7 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
 {
     #pragma warning disable CS0108
     
-    private GameObject selectlObj;
+    private GameObject selectedObj;
     public RawImage texGroup;
     public List<GameObject> thumbnailGroup = new List<GameObject>();
     private GameObject texPrefab;
@@ -18,7 +18,7 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
     private void Awake()
     {
         // Assumes GalleryIndex is in 1..10 and thumbnailGroup holds ten entries in page order.
-        selectlObj = thumbnailGroup[Data.GalleryIndex - 1];
+        selectedObj = thumbnailGroup[Data.GalleryIndex - 1];
         UpdateData();
     }
 
@@ -55,7 +55,7 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
 
     public void OnBtnEnter(GameObject target)
     {
-        if (target == selectlObj)
+        if (target == selectedObj)
         {
             return;
         }
@@ -75,7 +75,7 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
         texInst.transform.localPosition = new Vector3(1925 * num, 0, 0);
         texInst.transform.DOLocalMoveX(0, 0.75f).SetEase(Ease.InOutQuart);
         Data.GalleryIndex = int.Parse(target.name.Substring(5));
-        selectlObj = target;
+        selectedObj = target;
         texPrefab = texInst;
         UpdateData();
     }
