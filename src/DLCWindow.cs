@@ -3,12 +3,12 @@ using UnityEngine.UI;
 using DG.Tweening;
 
 /// <summary>
-/// A pop-up whose panel grows from 0.85 to full scale. isTrue stays set while a tween runs, so
+/// A pop-up whose panel grows from 0.85 to full scale. isBusy stays set while a tween runs, so
 /// repeated clicks during the animation are ignored.
 /// </summary>
 public class DLCWindow : Singleton<DLCWindow>
 {
-    private bool isTrue = false;
+    private bool isBusy = false;
     public Image image;
     public Transform panel;
     
@@ -33,16 +33,16 @@ public class DLCWindow : Singleton<DLCWindow>
 
     public void DoOpen()
     {
-        if (isTrue)
+        if (isBusy)
         {
             return;
         }
         
-        isTrue = true;
+        isBusy = true;
 
         panel.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
         {
-            isTrue = false;
+            isBusy = false;
         });
 
         BroadcastMessage("OpenAnim");
@@ -60,19 +60,19 @@ public class DLCWindow : Singleton<DLCWindow>
     
     public void DoSwitch()
     {
-        if (isTrue)
+        if (isBusy)
         {
             return;
         }
         
-        isTrue = true;
+        isBusy = true;
 
         // Resetting to 0.85 first makes DoSwitch play the same grow-in as the first opening.
         UpdateData();
         
         panel.DOScale(Vector3.one, 0.5f).SetEase(Ease.OutQuart).OnComplete(() =>
         {
-            isTrue = false;
+            isBusy = false;
         });
         
         foreach (var item in GetComponentsInChildren<Alpha>())
@@ -88,12 +88,12 @@ public class DLCWindow : Singleton<DLCWindow>
 
     public void ClosePanel(Button btn)
     {
-        if (isTrue)
+        if (isBusy)
         {
             return;
         }
-        // isTrue is never cleared here, because the close ends by destroying the window.
-        isTrue = true;
+        // isBusy is never cleared here, because the close ends by destroying the window.
+        isBusy = true;
         Singleton<AudioMgr>.Inst.InitUIAudio("UI_Close", 1f);
         Data.DLCWindow = null;
         
