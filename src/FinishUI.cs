@@ -28,13 +28,13 @@ public class FinishUI : Singleton<FinishUI>
         panel.localScale = new Vector3(1.15f, 1.15f, 1.15f);
         panel.DOScale(Vector3.one, 0.75f).SetEase(Ease.OutQuart);
 
-        Alpha[] _cgs = transform.GetComponentsInChildren<Alpha>();
-        for (int i = 0; i < _cgs.Length; i++)
+        Alpha[] alphas = transform.GetComponentsInChildren<Alpha>();
+        for (int i = 0; i < alphas.Length; i++)
         {
             // Children named "Press" are left out of the open fade.
-            if (_cgs[i].name != "Press")
+            if (alphas[i].name != "Press")
             {
-                _cgs[i].OpenAnim();
+                alphas[i].OpenAnim();
             }
         }
         yield return new WaitForSeconds(0.5f);
