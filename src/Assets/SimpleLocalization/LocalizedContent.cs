@@ -22,10 +22,10 @@ namespace Assets.SimpleLocalization
 
 		private void Localize ()
 		{
-			TMP_Text tMP_Text = GetComponent<TMP_Text>();
+			TMP_Text tmp = GetComponent<TMP_Text>();
 			// For "German" this loads "Fonts/Content/German_Content".
-			tMP_Text.font = Resources.Load<TMP_FontAsset>("Fonts/Content/" + LocalizationManager.Language + "_Content");
-			tMP_Text.text = LocalizationManager.Localize(LocalizationKey);
+			tmp.font = Resources.Load<TMP_FontAsset>("Fonts/Content/" + LocalizationManager.Language + "_Content");
+			tmp.text = LocalizationManager.Localize(LocalizationKey);
 		}
 	}
 }

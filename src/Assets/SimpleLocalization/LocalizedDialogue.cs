@@ -23,8 +23,8 @@ namespace Assets.SimpleLocalization
 		/// </summary>
 		private void Localize ()
 		{
-			TMP_Text tMP_Text = GetComponent<TMP_Text>();
-			tMP_Text.font = Resources.Load<TMP_FontAsset>("Fonts/Content/" + LocalizationManager.Language + "_Content");
+			TMP_Text tmp = GetComponent<TMP_Text>();
+			tmp.font = Resources.Load<TMP_FontAsset>("Fonts/Content/" + LocalizationManager.Language + "_Content");
 		}
 	}
 }

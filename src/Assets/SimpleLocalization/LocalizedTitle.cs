@@ -20,7 +20,7 @@ namespace Assets.SimpleLocalization
 
 		private void Localize ()
 		{
-			TMP_Text tMP_Text = GetComponent<TMP_Text>();
+			TMP_Text tmp = GetComponent<TMP_Text>();
 			// Only Japanese and the two Chinese variants have their own title font; every other
 			// language, Korean included, uses the English one.
 			string text = "English";
@@ -30,8 +30,8 @@ namespace Assets.SimpleLocalization
 				text = LocalizationManager.Language;
 			}
 
-			tMP_Text.font = Resources.Load<TMP_FontAsset>("Fonts/Title/" + text + "_Title");
-			tMP_Text.text = LocalizationManager.Localize(LocalizationKey);
+			tmp.font = Resources.Load<TMP_FontAsset>("Fonts/Title/" + text + "_Title");
+			tmp.text = LocalizationManager.Localize(LocalizationKey);
 		}
 	}
 }
