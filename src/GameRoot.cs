@@ -93,14 +93,14 @@ public class GameRoot : MonoBehaviour
     {
         while (true)
         {
-            GameObject[] allTransforms = Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[];
-            for (var i = 0; i < allTransforms.Length; i++)
+            GameObject[] allObjects = Resources.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[];
+            for (var i = 0; i < allObjects.Length; i++)
             {
                 // The length check keeps Substring from throwing on names shorter than three
                 // characters.
-                if (allTransforms[i].name.Length >= 3 && allTransforms[i].name.Substring(0,3) == "TMP")
+                if (allObjects[i].name.Length >= 3 && allObjects[i].name.Substring(0,3) == "TMP")
                 {
-                    Debug.LogError(allTransforms[i].name);
+                    Debug.LogError(allObjects[i].name);
                 }
             }
 

@@ -16,8 +16,8 @@ public class Tools : Singleton<Tools>
     {
         // TryParseHtmlString needs the leading "#"; on a parse failure the out value is left clear
         // (all zero), so a bad hex string gives a transparent colour.
-        ColorUtility.TryParseHtmlString("#" + hexColor, out Color transparent);
-        return transparent;
+        ColorUtility.TryParseHtmlString("#" + hexColor, out Color color);
+        return color;
     }
 
     public static Transform TransRound(Transform trans)
