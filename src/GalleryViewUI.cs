@@ -70,9 +70,9 @@ public class GalleryViewUI : Singleton<GalleryViewUI>
         EventTriggerListener.Get(texInst).onClick = ScreenOnClick;
         // Thumbnail names carry the page number from the sixth character on; a higher page slides
         // in from the left (-1), a lower one from the right.
-        int num = Data.GalleryIndex < int.Parse(target.name.Substring(5)) ? -1 : 1;
+        int side = Data.GalleryIndex < int.Parse(target.name.Substring(5)) ? -1 : 1;
         // 1925 is just past a 1920-wide screen, so the preview starts off-screen.
-        texInst.transform.localPosition = new Vector3(1925 * num, 0, 0);
+        texInst.transform.localPosition = new Vector3(1925 * side, 0, 0);
         texInst.transform.DOLocalMoveX(0, 0.75f).SetEase(Ease.InOutQuart);
         Data.GalleryIndex = int.Parse(target.name.Substring(5));
         selectedObj = target;
