@@ -65,11 +65,8 @@ public class Config : Singleton<Config>
         }
 
         Data.CurrentResolution = value;
-        string[] array = Data.CurrentResolution.Split(new char[]
-        {
-            '×'
-        });
-        Screen.SetResolution(int.Parse(array[0]), int.Parse(array[1]), Data.FullScreen);
+        string[] resolutionData = Data.CurrentResolution.Split('×');
+        Screen.SetResolution(int.Parse(resolutionData[0]), int.Parse(resolutionData[1]), Data.FullScreen);
         ini.Close();
     }
 
