@@ -1,10 +1,9 @@
 using DG.Tweening;
-using DG.Tweening.Core;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class Selected : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IEventSystemHandler
+public class Selected : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
 	public int index;
 
@@ -44,16 +43,10 @@ public class Selected : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 	public void DoAlpha (string type)
 	{
 		float start = (type == "fadeIn") ? 0f : 0.85f;
-		float num = (type == "fadeIn") ? 0.85f : 0f;
-		DOTween.To ((DOGetter<float>)( () => {
-			return start;
-			}
-		), ( float x) => {
-			start = x;
-		}
-		, num, 0.3f).OnUpdate ((TweenCallback)( () => {
+		float end = (type == "fadeIn") ? 0.85f : 0f;
+		DOTween.To (() => start, x => start = x, end, 0.3f).OnUpdate (() =>
+		{
 			image.color = new Color (1f, 1f, 1f, start);
-		}
-		));
+		});
 	}
 }

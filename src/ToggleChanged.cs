@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class ToggleChanged : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IEventSystemHandler
+public class ToggleChanged : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
 	public Image label;
 
