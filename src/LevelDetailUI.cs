@@ -141,7 +141,7 @@ public class LevelDetailUI : Singleton<LevelDetailUI>
     {
         Data.EventSystem.enabled = false;
         Singleton<AudioMgr>.Inst.InitUIAudio("UI_Fall");
-        transform.Find("TexBtn").transform.SendMessage("CloseAnim");
+        transform.Find("TexBtn").SendMessage("CloseAnim");
         texPrefab.gameObject.SetActive(true);
         // The artwork slides in from 1920 units left, a screen width off to the side.
         texPrefab.localPosition = new Vector3(-1920, 0, 0);
@@ -158,7 +158,7 @@ public class LevelDetailUI : Singleton<LevelDetailUI>
         Singleton<AudioMgr>.Inst.InitUIAudio("UI_Rise");
         texPrefab.localPosition = new Vector3(0, 0, 0);
         transform.Find("TexBtn").gameObject.SetActive(true);
-        transform.Find("TexBtn").transform.SendMessage("OpenAnim");
+        transform.Find("TexBtn").SendMessage("OpenAnim");
         texPrefab.DOLocalMoveX(-1920, 0.75f).SetEase(Ease.InOutQuart).OnComplete(() =>
         {
             texPrefab.gameObject.SetActive(false);

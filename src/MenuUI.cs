@@ -80,7 +80,7 @@ public class MenuUI : Singleton<MenuUI>
         {
             if (selectBtn != null && selectBtn.name == "Gallery")
             {
-                selectBtn.Find("Image").transform.localPosition = new Vector3(0, 0, 0);
+                selectBtn.Find("Image").localPosition = new Vector3(0, 0, 0);
                 selectBtn = null;
             }
 
